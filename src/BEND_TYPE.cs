@@ -37,6 +37,14 @@ namespace VacuumShaders.CurvedWorld
             Spiral_Vertical_Double_Axis_X,
             Spiral_Vertical_Double_Axis_Z,
             Spiral_Vertical_Rolloff_Axis_X,
-            Spiral_Vertical_Rolloff_Axis_Z
+            Spiral_Vertical_Rolloff_Axis_Z,
+
+            upDownLeftRight,
+            upDownLeft,
+            upDownRight,
+            upDown,
+            leftRight,
+            upDownCurvature,
+            leftRightCurvature
         }
 }
