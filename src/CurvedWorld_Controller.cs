@@ -46,72 +46,151 @@ namespace VacuumShaders.CurvedWorld {
 		
 		public float upDownSize
         {
-        	get{return 0f;}
-        	set{}
+        	get{return bendSize.x;}
+        	set{bendSize.x = value;}
         }
 		
 		public float upDownOffset 
         { 
-        	get{return 0f;}
-        	set{}
+        	get{return bendOffset.x;}
+        	set{bendOffset.x = value;}
         }
 		
 		public float leftRightSize
         {
-        	get{return 0f;}
-        	set{}
+        	get{return bendSize.z;}
+        	set{bendSize.z = value;}
         }
 		
 		public float leftRightOffset
         {
-        	get{return 0f;}
-        	set{}
+        	get{return bendOffset.z;}
+        	set{bendOffset.z = value;}
         }
 		
 		public float curvatureSize
         {
-        	get{return 0f;}
-        	set{}
+        	get{return bendSize.y;}
+        	set{bendSize.y = value;}
         }
 		
 		public float curvatureOffset
         {
-        	get{return 0f;}
-        	set{}
+        	get{return bendOffset.y;}
+        	set{bendOffset.y = value;}
         }
 		
 		void OnEnable() {
+			current = this;
+			LoadIDs();
+			ForceUpdate();
 		}
 
+		// A switched-off controller leaves a flat world: no bend size and no angles.
 		void OnDisable() {
+			Shader.SetGlobalVector(bendSize_ID, new Vector4(0, 0, 0, 0));
+			Shader.SetGlobalVector(angle_ID, new Vector4(0, 0, 0, 0));
 		}
 
 		void OnDestroy() {
+			if (current == this) current = null;
 		}
 
 		void Start() {
+			LoadIDs();
 		}
 
 		void Update() {
+			SendValues(false);
 		}
 		
 		void LoadIDs() {
+			pivotPoint_Position_ID = Shader.PropertyToID("_V_CW_PivotPoint_Position");
+			pivotPoint_2_Position_ID = Shader.PropertyToID("_V_CW_PivotPoint_2_Position");
+			bendSize_ID = Shader.PropertyToID("_V_CW_BendSize");
+			bendOffset_ID = Shader.PropertyToID("_V_CW_BendOffset");
+			angle_ID = Shader.PropertyToID("_V_CW_Angle");
+			minimalRadius_ID = Shader.PropertyToID("_V_CW_MinimalRadius");
+			rolloff_ID = Shader.PropertyToID("_V_CW_Rolloff");
 		}
 
 		public void Reset() {
+			bendSize = bendOffset = new Vector3(0, 0, 0);
+			angle = angle_2 = 0;
+			minimalRadius = minimalRadius_2 = 0;
+			rolloff = 0;
+			ForceUpdate();
 		}
 
 		public void ForceUpdate() {
+			SendValues(true);
+		}
+
+		/// <summary>
+		/// Sends each value that differs from the copy of what was last sent, or every value when
+		/// all is true, and brings the copies in line. A pivot is sent only while it is assigned.
+		/// </summary>
+		void SendValues(bool all) {
+			changed = all;
+
+			if (pivotPoint != null && (all || pivotPoint_PreviousPosition != pivotPoint.position)) {
+				pivotPoint_PreviousPosition = pivotPoint.position;
+				Shader.SetGlobalVector(pivotPoint_Position_ID, pivotPoint_PreviousPosition);
+				changed = true;
+			}
+
+			if (pivotPoint_2 != null && (all || pivotPoint_2_PreviousPosition != pivotPoint_2.position)) {
+				pivotPoint_2_PreviousPosition = pivotPoint_2.position;
+				Shader.SetGlobalVector(pivotPoint_2_Position_ID, pivotPoint_2_PreviousPosition);
+				changed = true;
+			}
+
+			if (all || bendSize_previous != bendSize) {
+				bendSize_previous = bendSize;
+				Shader.SetGlobalVector(bendSize_ID, bendSize);
+				changed = true;
+			}
+
+			if (all || bendOffset_previous != bendOffset) {
+				bendOffset_previous = bendOffset;
+				Shader.SetGlobalVector(bendOffset_ID, bendOffset);
+				changed = true;
+			}
+
+			if (all || angle_previous != angle || angle_2_previous != angle_2) {
+				angle_previous = angle;
+				angle_2_previous = angle_2;
+				Shader.SetGlobalVector(angle_ID, new Vector4(angle, angle_2, 0, 0));
+				changed = true;
+			}
+
+			if (all || minimalRadius_previous != minimalRadius || minimalRadius_2_previous != minimalRadius_2) {
+				minimalRadius_previous = minimalRadius;
+				minimalRadius_2_previous = minimalRadius_2;
+				Shader.SetGlobalVector(minimalRadius_ID, new Vector4(minimalRadius, minimalRadius_2, 0, 0));
+				changed = true;
+			}
+
+			if (all || rolloff_previous != rolloff) {
+				rolloff_previous = rolloff;
+				Shader.SetGlobalFloat(rolloff_ID, rolloff);
+				changed = true;
+			}
 		}
 
 		public void EnableBend() {
+			enabled = true;
 		}
 
 		public void DisableBend() {
+			enabled = false;
 		}
 
+		/// <summary>
+		/// Whether this frame's Update, or a ForceUpdate since, sent anything.
+		/// </summary>
 		public bool Changed() {
-			return false;
+			return changed;
 		}
 		
 		
@@ -158,39 +237,39 @@ namespace VacuumShaders.CurvedWorld {
 			return returnValue;
 		}
 		
-		public void SetBendSizeX(float x) {}
+		public void SetBendSizeX(float x) {bendSize.x = x;}
 		
-		public void SetBendSizeY(float y) {}
+		public void SetBendSizeY(float y) {bendSize.y = y;}
 		
-		public void SetBendSizeZ(float z) {}
+		public void SetBendSizeZ(float z) {bendSize.z = z;}
 
-		public void SetBendOffsetX(float x) {}
+		public void SetBendOffsetX(float x) {bendOffset.x = x;}
 		
-		public void SetBendOffsetY(float y) {}
+		public void SetBendOffsetY(float y) {bendOffset.y = y;}
 		
-		public void SetBendOffsetZ(float z) {}
+		public void SetBendOffsetZ(float z) {bendOffset.z = z;}
 		
-		public void SetUpDown(float value) {}
+		public void SetUpDown(float value) {upDownSize = value;}
 
-		public void SetUpDownOffset(float value) {}
+		public void SetUpDownOffset(float value) {upDownOffset = value;}
 
-		public void SetLeftRight(float value) {}
+		public void SetLeftRight(float value) {leftRightSize = value;}
 
-		public void SetLeftRightOffset(float value) {}
+		public void SetLeftRightOffset(float value) {leftRightOffset = value;}
 
-		public void SetCurvature(float value) {}
+		public void SetCurvature(float value) {curvatureSize = value;}
 
-		public void SetCurvatureOffset(float value) {}
+		public void SetCurvatureOffset(float value) {curvatureOffset = value;}
 
-		public void SetAngle(float angle) {}
+		public void SetAngle(float angle) {this.angle = angle;}
 		
-		public void SetAngle2(float angle) {}
+		public void SetAngle2(float angle) {angle_2 = angle;}
 		
-		public void SetMinimalRadius(float radius) {}
+		public void SetMinimalRadius(float radius) {minimalRadius = radius;}
 
-		public void SetMinimalRadius2(float radius) {}
+		public void SetMinimalRadius2(float radius) {minimalRadius_2 = radius;}
 
-		public void SetRolloff(float value) {}
+		public void SetRolloff(float value) {rolloff = value;}
 		
 
 		/// <summary>
