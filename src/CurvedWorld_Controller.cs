@@ -489,7 +489,7 @@ namespace VacuumShaders.CurvedWorld {
 			// An angle near 0 returns the point unchanged without touching the pivot.
 			if (Mathf.Approximately (_angle, 0)) return _transformPoint;
 
-			Vector3 localPosition = new Vector3(_transformPoint.z, _transformPoint.x, _transformPoint.y);
+			Vector3 localPosition = _transformPoint;
 
 			//Calculate angle
 			float distance = Vector3.Distance(localPosition, _pivotPoint);

@@ -98,4 +98,64 @@ public class ControllerTests
         Assert.Equal(new Vector4(0, 0, 0, 0), Shader.GetGlobalVector("_V_CW_MinimalRadius"));
         Assert.Equal(0, Shader.GetGlobalFloat("_V_CW_Rolloff"));
     }
+
+    static void AssertNear(Vector3 expected, Vector3 actual, float tolerance)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < tolerance, $"expected {expected}, got {actual}");
+    }
+
+    [Fact]
+    public void SizeOffsetStyleFollowsTheSine()
+    {
+        CurvedWorld_Controller controller = AddController(new GameObject("world"), new Vector3(0, 0, 0));
+        controller.bendSize = new Vector3(10, 0, 0);
+        AssertNear(new Vector3(10, 0, 15.7f), controller.TransformPosition(new Vector3(0, 0, 15.7f), BEND_TYPE.upDown), 0.001f);
+    }
+
+    [Fact]
+    public void TwoPivotStyleWithSmallAnglesLeavesAPointAheadNearItself()
+    {
+        CurvedWorld_Controller controller = AddController(new GameObject("world"), new Vector3(0, 0, 0));
+        controller.angle = controller.angle_2 = 0.01f;
+        controller.minimalRadius = controller.minimalRadius_2 = 50;
+        foreach (BEND_TYPE type in new[] { BEND_TYPE.upDownLeftRight, BEND_TYPE.leftRight, BEND_TYPE.upDownCurvature, BEND_TYPE.leftRightCurvature })
+            AssertNear(new Vector3(0, 0, 10), controller.TransformPosition(new Vector3(0, 0, 10), type), 0.1f);
+    }
+
+    [Fact]
+    public void RolloffStyleKeepsTheAxesAndCapsTheTurn()
+    {
+        Vector3 origin = new Vector3(0, 0, 0);
+        Assert.Equal(new Vector3(1, 2, 3), CurvedWorld_Controller.TransformPosition(new Vector3(1, 2, 3), BEND_TYPE.upDownLeftRight, origin, origin, origin, 10, 5, origin, 0, 0, 0));
+
+        CurvedWorld_Controller controller = AddController(new GameObject("world"), origin);
+        controller.angle = 0.01f;
+        controller.minimalRadius = 50;
+        controller.rolloff = 90;
+        foreach (BEND_TYPE type in new[] { BEND_TYPE.upDownLeftRight, BEND_TYPE.upDownLeft, BEND_TYPE.upDownRight, BEND_TYPE.upDown, BEND_TYPE.leftRight, BEND_TYPE.upDownCurvature, BEND_TYPE.leftRightCurvature })
+            AssertNear(new Vector3(0, 0, 10), controller.TransformPosition(new Vector3(0, 0, 10), type), 0.01f);
+
+        controller.angle = 30;
+        controller.minimalRadius = 5;
+        Vector3 ahead = new Vector3(0, 0, 10);
+        float largeTurn = Vector3.Distance(ahead, controller.TransformPosition(ahead, BEND_TYPE.upDownLeftRight));
+        controller.SetRolloff(5);
+        float smallTurn = Vector3.Distance(ahead, controller.TransformPosition(ahead, BEND_TYPE.upDownLeftRight));
+        Assert.InRange(smallTurn, 0.01f, largeTurn / 2);
+    }
+
+    [Fact]
+    public void RotationTurnsForwardOntoTheBentForward()
+    {
+        CurvedWorld_Controller controller = AddController(new GameObject("world"), new Vector3(0, 0, 0));
+        controller.angle = 20;
+        controller.minimalRadius = 30;
+        controller.rolloff = 45;
+        Vector3 point = new Vector3(3, 1, 25);
+        Vector3 forward = new Vector3(0, 0, 1);
+        Vector3 bentForward = (controller.TransformPosition(point + forward, BEND_TYPE.upDownLeftRight) - controller.TransformPosition(point, BEND_TYPE.upDownLeftRight)).normalized;
+
+        Quaternion rotation = controller.TransformRotation(point, forward, new Vector3(1, 0, 0), BEND_TYPE.upDownLeftRight);
+        AssertNear(bentForward, rotation * forward, 0.001f);
+    }
 }
