@@ -14,7 +14,7 @@ namespace UnityEngine
     {
         public float fieldOfView = 60;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
+        public Color backgroundColor = Color.black;
 
         const float aspect = 16f / 9f;
         const float nearClipPlane = 0.3f;
