@@ -401,6 +401,7 @@ namespace VacuumShaders.CurvedWorld {
 				perpendicularDirection = Vector3.Cross(rotationDirection, normal).normalized;
 				ver += perpendicularDirection * curvature_angle / (2 * Mathf.PI / 360.0f);
 
+				distance = Vector3.Distance(ver, _pivotPoint_2);
 				curvature_angle = _angle_2 * angle_meter * distance;
 
 				if (_minimalRadius_2 > -0.001f && _minimalRadius_2 < 0.001f) _minimalRadius_2 = -0.001f;

@@ -120,6 +120,14 @@ public class ControllerTests
         controller.minimalRadius = controller.minimalRadius_2 = 50;
         foreach (BEND_TYPE type in new[] { BEND_TYPE.upDownLeftRight, BEND_TYPE.leftRight, BEND_TYPE.upDownCurvature, BEND_TYPE.leftRightCurvature })
             AssertNear(new Vector3(0, 0, 10), controller.TransformPosition(new Vector3(0, 0, 10), type), 0.1f);
+
+        // The second stage measures its own distance to the second pivot, so with a tiny first angle the first radius barely matters.
+        controller.angle = 0.0001f;
+        controller.angle_2 = 10;
+        Vector3 bent = controller.TransformPosition(new Vector3(0, 0, 10), BEND_TYPE.upDownLeftRight);
+        Assert.True(Vector3.Distance(new Vector3(0, 0, 10), bent) > 1);
+        controller.minimalRadius = 1;
+        AssertNear(bent, controller.TransformPosition(new Vector3(0, 0, 10), BEND_TYPE.upDownLeftRight), 0.01f);
     }
 
     [Fact]
