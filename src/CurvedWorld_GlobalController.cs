@@ -169,10 +169,10 @@ namespace VacuumShaders.CurvedWorld
                 //IBL
                 if (enableIBL_current != enableIBL)
                 {
-                    // EnableIBL and DisableBL also bring the copy in line, so this branch runs
+                    // EnableIBL and DisableIBL also bring the copy in line, so this branch runs
                     // once per switch.
                     if (enableIBL) EnableIBL();
-                    else DisableBL();
+                    else DisableIBL();
                 }
 
                 if (enableIBL)
@@ -258,7 +258,7 @@ namespace VacuumShaders.CurvedWorld
 
 
 
-            DisableBL();
+            DisableIBL();
 
             _V_CW_IBL_Intensity_GLOBAL_current = _V_CW_IBL_Intensity_GLOBAL = 1;
             Shader.SetGlobalFloat(_V_CW_IBL_Intensity_GLOBAL_ID, 1);
@@ -326,7 +326,7 @@ namespace VacuumShaders.CurvedWorld
 
             //IBL
             if (enableIBL) EnableIBL();
-            else DisableBL();
+            else DisableIBL();
 
             _V_CW_IBL_Intensity_GLOBAL_current = _V_CW_IBL_Intensity_GLOBAL;
             Shader.SetGlobalFloat(_V_CW_IBL_Intensity_GLOBAL_ID, _V_CW_IBL_Intensity_GLOBAL);
@@ -399,7 +399,7 @@ namespace VacuumShaders.CurvedWorld
             Shader.EnableKeyword("V_CW_GLOBAL_IBL_ON");
         }
 
-        void DisableBL()
+        void DisableIBL()
         {
             enableIBL_current = enableIBL = false;
             Shader.DisableKeyword("V_CW_GLOBAL_IBL_ON");
