@@ -233,8 +233,7 @@ namespace VacuumShaders.CurvedWorld {
 			
 			Vector3 value_side_inv = value_far_inverse - value;
 			
-			Quaternion returnValue = Quaternion.Normalize(Quaternion.Slerp(Quaternion.LookRotation(value_forw, value_side), Quaternion.LookRotation(value_forw, value_side_inv), 0.5f));
-			return returnValue;
+			return Quaternion.Normalize(Quaternion.Slerp(Quaternion.LookRotation(value_forw, value_side), Quaternion.LookRotation(value_forw, value_side_inv), 0.5f));
 		}
 		
 		public void SetBendSizeX(float x) {bendSize.x = x;}
@@ -333,14 +332,13 @@ namespace VacuumShaders.CurvedWorld {
 				Vector3 MV1 = returnValue;
 				MV1.y -= _pivotPoint.y;
 
-				float bendSizeFinal_curvatur = _bendSize.y;
+				float bendSizeFinal_curvature = _bendSize.y;
 				if (_bendSize.y > -0.0001f && _bendSize.y < 0.0001f)
-					bendSizeFinal_curvatur = 0.00001f;
-				MV1.y /= bendSizeFinal_curvatur;
+					bendSizeFinal_curvature = 0.00001f;
+				MV1.y /= bendSizeFinal_curvature;
 
 				float sinx = Mathf.Sin (MV1.y);
 				float cosx = Mathf.Cos (MV1.y);
-				float sinx2 = cosx;
 
 				float MV1Z;
 				MV1Z = 0 - MV1.y;
@@ -361,7 +359,7 @@ namespace VacuumShaders.CurvedWorld {
 
 
 				returnValue.z = returnValue.z - sinx * MV1Y - (_pivotPoint.y - MV1Z);
-				returnValue.y = returnValue.y + (sinx2 * MV1Y);
+				returnValue.y = returnValue.y + (cosx * MV1Y);
 				
 			}
 
@@ -399,7 +397,7 @@ namespace VacuumShaders.CurvedWorld {
 
 				normal = _pivotPoint - ver.normalized;
 				perpendicularDirection = Vector3.Cross(rotationDirection, normal).normalized;
-				ver += perpendicularDirection * curvature_angle / (2 * Mathf.PI / 360.0f);
+				ver += perpendicularDirection * curvature_angle / angle_meter;
 
 				distance = Vector3.Distance(ver, _pivotPoint_2);
 				curvature_angle = _angle_2 * angle_meter * distance;
@@ -549,10 +547,9 @@ namespace VacuumShaders.CurvedWorld {
 
 			float cosx = Mathf.Cos (angle);
 			float sinx = Mathf.Sin (angle);
-			float sinx2 = cosx;
 
 			float newY1 = (vertex.y * cosx) - (vertex.z * sinx);
-			float newZ1 = (vertex.x * sinx) + (vertex.z * sinx2);
+			float newZ1 = (vertex.x * sinx) + (vertex.z * cosx);
 			
 			float newX2 = (vertex.x * cosx) - (newZ1 * sinx);
 			float newY2 = (vertex.y * cosx) - (newY1 * sinx);
